@@ -17,6 +17,8 @@ public partial class DifficultySelection : MonoBehaviour
     public GameObject victoryScreen;
     public GameObject buttonsPanel;
 
+    public Color beatPanel, unbeatPanel, beatPortrait;
+
     void Awake()
     {
         var buttonsTemp = new System.Collections.Generic.List<DifficultyButtons>();

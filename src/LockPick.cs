@@ -39,6 +39,10 @@ public class LockPick : MiniGame
     public Transform gunPosition, gunPositionAir;
     Gun gun;
 
+    //Colors
+    public Color realClose, ambientLight;
+    Color original, oldSky;
+
     //coroutine
     Coroutine miniGame;
 
