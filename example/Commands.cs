@@ -74,7 +74,7 @@ public static class Commands
     {
         GameObject g = StandIn.Find(name);
         if (g == null) return "no object " + name;
-        var sb = new StringBuilder($"{name}: active={g.activeInHierarchy} position={g.transform.position}");
+        var sb = new StringBuilder($"{name}: active={g.activeInHierarchy} position={g.transform.position} rotation={g.transform.eulerAngles}");
         Camera cam = Camera.main;
         if (cam != null) sb.Append($" screen={(Vector2)cam.WorldToScreenPoint(g.transform.position)}");
         if (g.GetComponent<Slider>() is Slider s) sb.Append($" value={s.value:F2}");

@@ -127,7 +127,7 @@ public static class Scenes
 
     static void Lobby()
     {
-        LobbyManager lm = LobbyManager.s_Singleton ?? LobbyManagerObject();
+        LobbyManager lm = LobbyManager.s_Singleton != null ? LobbyManager.s_Singleton : LobbyManagerObject();
 
         Camera cam = Cam("MenuCamera", null, 0, 0, -10);
         cam.orthographic = true;
@@ -186,8 +186,8 @@ public static class Scenes
 
         GameObject menu = Obj("MainMenu", root.transform);
         lm.mainMenu = menu;
-        lm.lobbyPlayer = LobbyPlayer("You", menu, 0, 0, 0, Color.blue);
-        lm.aiLobbyPlayer = LobbyPlayer("AI", menu, 1, 1, 1, Color.red);
+        lm.lobbyPlayer = LobbyPlayer("You", menu, 3, 2, 1, Color.blue);
+        lm.aiLobbyPlayer = LobbyPlayer("AI", menu, 5, 1, 0, Color.red);
 
         GameObject difficulty = Obj("DifficultyPanel", menu.transform);
         GameObject levels = Obj("Levels", difficulty.transform);
@@ -289,6 +289,7 @@ public static class Scenes
         var shoot = dm.gameObject.AddComponent<ShootMG>();
         var bars = dm.gameObject.AddComponent<ProgressBarManager>();
         shoot.gun = Gun(dm);
+        dm.shootMG = shoot;
 
         GameObject canvas = Obj("CanvasDuel");
         dm.canvasDuel = canvas;

@@ -28,11 +28,11 @@ public class ShootMG : MonoBehaviour
         gun.ChamgeView(camHolder, true);
         yield return StartCoroutine(WaitViewChange());
 
-        // The bullet follows the finger's movement along its path on screen.
+        // The bullet follows the finger's movement along its path on screen; the last hundredth counts as in.
         float ratio = 0;
         bool wasHeld = false;
         Vector3 last = Vector3.zero;
-        while (ratio < 1)
+        while (ratio < 0.99f)
         {
             bool held = Input.touchCount > 0 || Input.GetMouseButton(0);
             Vector3 pointer = Input.touchCount > 0 ? (Vector3)Input.GetTouch(0).position : Input.mousePosition;
@@ -49,6 +49,8 @@ public class ShootMG : MonoBehaviour
             last = pointer;
             yield return null;
         }
+
+        gun.UpdateBulletPosition(1);
 
         yield return StartCoroutine(gun.chamber.CloseAnim(animSpeed, gun.bullet));
         gun.ChamgeView(camHolder, false);

@@ -173,7 +173,7 @@ namespace UnityEngine
             for (Type t = from.GetType(); t != null && t != typeof(object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if ((f.Attributes & FieldAttributes.NotSerialized) != 0 || f.IsInitOnly) continue;
+                    if (f.IsDefined(typeof(NonSerializedAttribute)) || f.IsInitOnly) continue;
                     bool serialized = t.Assembly == engine || f.IsPublic || f.IsDefined(typeof(SerializeField));
                     if (serialized) f.SetValue(to, Remap(f.GetValue(from), map));
                 }
@@ -194,6 +194,11 @@ namespace UnityEngine
                     var l = (System.Collections.IList)Activator.CreateInstance(value.GetType());
                     foreach (object item in list) l.Add(Remap(item, map));
                     return l;
+                case object closure when closure.GetType().IsDefined(typeof(System.Runtime.CompilerServices.CompilerGeneratedAttribute)):
+                    object copy = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(closure.GetType());
+                    foreach (FieldInfo f in closure.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                        f.SetValue(copy, Remap(f.GetValue(closure), map));
+                    return copy;
                 default: return value;
             }
         }
@@ -201,17 +206,7 @@ namespace UnityEngine
         /// <summary>A listener on an object inside the copy, or a closure over one, is pointed at the copy.</summary>
         static Delegate RemapDelegate(Delegate d, Dictionary<object, object> map)
         {
-            object target = d.Target;
-            if (target == null) return d;
-            object newTarget;
-            if (target is Object) newTarget = Remap(target, map);
-            else
-            {
-                newTarget = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(target.GetType());
-                foreach (FieldInfo f in target.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-                    f.SetValue(newTarget, Remap(f.GetValue(target), map));
-            }
-            return Delegate.CreateDelegate(d.GetType(), newTarget, d.Method);
+            return d.Target == null ? d : Delegate.CreateDelegate(d.GetType(), Remap(d.Target, map), d.Method);
         }
     }
 }

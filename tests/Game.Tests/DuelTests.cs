@@ -1,0 +1,150 @@
+using System.Linq;
+using Prototype.NetworkLobby;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class DuelTests
+{
+    static DuelManager Duel => DuelManager.instance;
+    static Gun Gun => Duel.shootMG.gun;
+
+    /// <summary>Lobby, then a training game at this level with only this minigame, its cinematic skipped.</summary>
+    static void Train(int level, string miniGame)
+    {
+        Run.New("Lobby", miniGame);
+        GameManager.instance.difficulty = 7;
+        GameManager.instance.difficultySelectionPanel.SetupButtons(7);
+        Run.Do("click Level" + level, "key Space down", "wait 0.1", "key Space up");
+    }
+
+    static Vector2 Screen(Transform t) => Camera.main.WorldToScreenPoint(t.position);
+
+    static string Drag(Vector2 from, Vector2 to, int steps = 10)
+    {
+        Run.Do($"mouse {from.x} {from.y} down");
+        for (int i = 1; i <= steps; i++)
+        {
+            Vector2 p = from + (to - from) * (i / (float)steps);
+            Run.Do($"mouse {p.x} {p.y} move");
+        }
+        return Run.Do($"mouse {to.x} {to.y} up");
+    }
+
+    /// <summary>Drags each pin up until it glows, then lets it go.</summary>
+    static void PickLock()
+    {
+        var lockPick = (LockPick)Duel.currentMG;
+        foreach (Transform pin in lockPick.pinsTransform)
+        {
+            Vector2 p = Screen(pin);
+            Run.Do($"mouse {p.x} {p.y} down");
+            while (pin.GetChild(0).GetComponent<Renderer>().sharedMaterial.color != lockPick.realClose)
+            {
+                p.y += 8;
+                Run.Do($"mouse {p.x} {p.y} move");
+            }
+            Run.Do($"mouse {p.x} {p.y} up");
+        }
+    }
+
+    static bool ChamberOpen => Gun.chamber.transform.localEulerAngles.z > 59;
+
+    /// <summary>The shoot: waits for the open chamber, drags the bullet in, waits for the close, taps.</summary>
+    static void Shoot()
+    {
+        Run.Until(() => ChamberOpen);
+        Run.Do("wait 0.4");
+        Drag(Screen(Gun.startBulletPos), Screen(Gun.endBulletPos));
+        Run.Until(() => !Gun.bullet.activeSelf);
+        Run.Do("wait 0.4", "mouse 500 500 down", "mouse 500 500 up");
+    }
+
+    [Fact]
+    public void TrainingStartsDuelAgainstAIWithLobbyChoices()
+    {
+        Train(3, "LockPick");
+
+        Player human = Duel.players[0], ai = Duel.players[1];
+        Assert.Same(human, Duel.player);
+        Assert.True(human.isLocalPlayer);
+        Assert.False(ai.isLocalPlayer);
+        Assert.True(Duel.aiPlay);
+        Assert.Same(ai, Duel.aiPlayer.player);
+        Assert.Equal(3, Duel.aiPlayer.difficulty);
+        Assert.Equal(("You", 3, 2, 1, Color.blue), (human.playerName, human.charIndex, human.suitIndex, human.skinIndex, human.color));
+        Assert.Equal(("AI", 5, 1, 0, Color.red), (ai.playerName, ai.charIndex, ai.suitIndex, ai.skinIndex, ai.color));
+        Assert.False(LobbyManager.s_Singleton.mainMenu.activeSelf);
+
+        // The minigame's character is the human's, in the material of its suit and skin.
+        Transform character = ((LockPick)Duel.currentMG).character.transform;
+        Assert.True(character.GetChild(3).gameObject.activeSelf);
+        Assert.False(character.GetChild(0).gameObject.activeSelf);
+        Assert.Equal(CharInfo.instance.suitSkinAr[2, 1].color, character.GetChild(3).GetComponent<Renderer>().sharedMaterial.color);
+    }
+
+    [Fact]
+    public void LockPickThenShootWinsTheRound()
+    {
+        Train(0, "LockPick");
+        Assert.Equal(0f, Duel.player.progressBar.value);
+
+        PickLock();
+        Assert.Equal(1f, Duel.player.progressBar.value);
+
+        Run.Until(() => ChamberOpen);
+        Assert.True(Gun.gameObject.activeInHierarchy);
+        Assert.Equal(0, Duel.player.roundsWon);
+        Shoot();
+        Assert.False(Gun.bullet.activeSelf);
+        Assert.True(Gun.fireSmoke.isPlaying);
+        Assert.Equal(1, Gun.audioSourceObject.playCount);
+        Assert.Equal(1, Duel.player.roundsWon);
+        Assert.Equal(0, Duel.aiPlayer.player.roundsWon);
+    }
+
+    [Fact]
+    public void ShakingWithTheAccelerometerReachesTheGun()
+    {
+        Train(0, "ShakeMG");
+        for (int i = 0; !ChamberOpen; i++)
+        {
+            Assert.True(i < 400);
+            Run.Do(i % 2 == 0 ? "tilt 3 0 0" : "tilt -3 0 0", "wait 0.06");
+        }
+        Assert.Equal(1f, Duel.player.progressBar.value);
+        Assert.InRange(Duel.aiPlayer.player.progressBar.value, 0.01f, 0.99f);
+    }
+
+    [Fact]
+    public void ClickingTheShownButtonsWinsTheHorseRace()
+    {
+        Train(0, "HorseRace");
+        var race = (HorseRace)Duel.currentMG;
+        Run.Until(() =>
+        {
+            Button shown = race.buttons.FirstOrDefault(b => b.gameObject.activeSelf);
+            if (shown != null) Run.Do("click " + shown.name);
+            return ChamberOpen;
+        });
+        Assert.True(Duel.player.horse.rb.position.x >= race.raceEndPos);
+        Assert.True(Duel.aiPlayer.player.horse.rb.position.x < race.raceEndPos);
+        Assert.InRange(Duel.aiPlayer.player.progressBar.value, 0.01f, 0.99f);
+    }
+
+    [Fact]
+    public void DraggingTheWheelWinsTheTrainRace()
+    {
+        Train(0, "TrainRace");
+        var race = (WheelRoll)Duel.currentMG;
+        Rigidbody2D body = Duel.player.GetComponent<Rigidbody2D>();
+        Run.Until(() =>
+        {
+            Drag(new Vector2(100, 500), new Vector2(900, 500));
+            return ChamberOpen;
+        });
+        Assert.True(body.position.x >= race.raceEndPos);
+        Assert.NotEqual(0f, race.wheel.localEulerAngles.z);
+        Assert.InRange(Duel.aiPlayer.player.progressBar.value, 0.01f, 0.99f);
+    }
+}
