@@ -58,6 +58,8 @@ namespace UnityEngine
         {
             Input.touchList.Clear();
             Input.touchList.Add(new Touch { position = position, phase = phase });
+            // As on a device, the mouse position follows the first finger.
+            Input.mousePosition = position;
         }
 
         public static void Mouse(Vector2 position, bool? down)

@@ -10,11 +10,12 @@ public class DuelTests
     static Gun Gun => Duel.shootMG.gun;
 
     /// <summary>Lobby, then a training game at this level with only this minigame, its cinematic skipped.</summary>
-    static void Train(int level, string miniGame)
+    public static void Train(int level, string miniGame)
     {
+        Run.FreshPrefs();
         Run.New("Lobby", miniGame);
-        GameManager.instance.difficulty = 7;
-        GameManager.instance.difficultySelectionPanel.SetupButtons(7);
+        if (GameManager.instance.difficulty < level)
+            GameManager.instance.difficultySelectionPanel.SetupButtons(GameManager.instance.difficulty = level);
         Run.Do("click Level" + level, "key Space down", "wait 0.1", "key Space up");
     }
 
@@ -32,7 +33,7 @@ public class DuelTests
     }
 
     /// <summary>Drags each pin up until it glows, then lets it go.</summary>
-    static void PickLock()
+    public static void PickLock()
     {
         var lockPick = (LockPick)Duel.currentMG;
         foreach (Transform pin in lockPick.pinsTransform)
@@ -51,7 +52,7 @@ public class DuelTests
     static bool ChamberOpen => Gun.chamber.transform.localEulerAngles.z > 59;
 
     /// <summary>The shoot: waits for the open chamber, drags the bullet in, waits for the close, taps.</summary>
-    static void Shoot()
+    public static void Shoot()
     {
         Run.Until(() => ChamberOpen);
         Run.Do("wait 0.4");
@@ -146,5 +147,70 @@ public class DuelTests
         Assert.True(body.position.x >= race.raceEndPos);
         Assert.NotEqual(0f, race.wheel.localEulerAngles.z);
         Assert.InRange(Duel.aiPlayer.player.progressBar.value, 0.01f, 0.99f);
+    }
+
+    static float AIWinTime(int level)
+    {
+        Train(level, "ShakeMG");
+        float start = Time.time;
+        Run.Until(() => Duel.aiPlayer.player.roundsWon == 1, 40);
+        return Time.time - start;
+    }
+
+    [Fact]
+    public void AIWinsAnIdleRoundSoonerAtAHigherLevelAndTheLoserStops()
+    {
+        float slow = AIWinTime(0);
+        float fast = AIWinTime(7);
+        Assert.True(fast < slow / 2, fast + " vs " + slow);
+
+        // The human's shaking no longer counts, and the bars are hidden until the next round.
+        float progress = Duel.player.progressBar.value;
+        Run.Do("key Space down", "wait 1", "key Space up");
+        Assert.Equal(progress, Duel.player.progressBar.value);
+        Assert.False(Duel.player.progressBar.gameObject.activeSelf);
+        MiniGame lost = Duel.currentMG;
+        Run.Do("wait 1.2");
+        Assert.True(lost == null);
+        Assert.Equal(0f, Duel.player.progressBar.value);
+    }
+
+    [Fact]
+    public void TheAIStopsWhenTheHumanWinsTheRound()
+    {
+        Train(0, "LockPick");
+        PickLock();
+        Shoot();
+        float aiProgress = Duel.aiPlayer.player.progressBar.value;
+        Run.Do("wait 1.5");
+        Assert.Equal(aiProgress, Duel.aiPlayer.player.progressBar.value);
+        Assert.Equal(0, Duel.aiPlayer.player.roundsWon);
+    }
+
+    [Fact]
+    public void RoundsCountToFirstToThenRematchOrMenu()
+    {
+        Train(7, "ShakeMG");
+        Duel.firstTo = 2;
+        Run.Until(() => Duel.aiPlayer.player.roundsWon == 1, 40);
+        Assert.False(Duel.endPanel.activeSelf);
+        Run.Until(() => Duel.aiPlayer.player.roundsWon == 2, 40);
+        Assert.True(Duel.endPanel.activeSelf);
+
+        // The AI asked for a rematch at the end; the human's vote starts a new game.
+        Run.Do("click Rematch");
+        Assert.False(Duel.endPanel.activeSelf);
+        Assert.All(Duel.players, p => Assert.Equal(0, p.roundsWon));
+
+        Run.Until(() => Duel.endPanel.activeSelf, 60);
+        Run.Do("click Menu");
+        Assert.True(Duel == null);
+        Assert.True(LobbyManager.s_Singleton.mainMenu.activeSelf);
+        Assert.True(GameManager.instance.proposeRewardPanel.activeSelf);
+
+        // A lost game unlocks nothing.
+        Run.Do("click CloseOffer");
+        Assert.Equal(7, GameManager.instance.difficulty);
+        Assert.False(GameManager.instance.difficultySelectionPanel.victoryScreen.activeSelf);
     }
 }
