@@ -30,7 +30,7 @@ public class VolumeController : MonoBehaviour
     {
         // The slider gives linear gain and the mixer expects decibels, so 1 gives 0 dB and 0.5
         // about -6 dB. A value of 0 gives negative infinity.
-        float volume = Mathf.Log(value) * 20;
+        float volume = Mathf.Log10(value) * 20;
         masterMixer.SetFloat("SFXVolume", volume);
 
         PlayerPrefs.SetFloat("SFXVolume", value);
@@ -52,7 +52,7 @@ public class VolumeController : MonoBehaviour
 
     public void SetMusicLvl(float value)
     {
-        float volume = Mathf.Log(value) * 20;
+        float volume = Mathf.Log10(value) * 20;
         masterMixer.SetFloat("MusicVolume", volume);
 
         PlayerPrefs.SetFloat("MusicVolume", value);
@@ -93,7 +93,7 @@ public class VolumeController : MonoBehaviour
             }
 
             float value = (perc * (maxVolValue - minVolValue)) + minVolValue;
-            masterMixer.SetFloat("MusicVolume", Mathf.Log(value) * 20);
+            masterMixer.SetFloat("MusicVolume", Mathf.Log10(value) * 20);
             time += Time.deltaTime;
             yield return null;
         }
@@ -101,7 +101,7 @@ public class VolumeController : MonoBehaviour
         // The loop stops before time reaches the length, so the exact end level is set here. Only
         // icons 0 and 1 are used.
         float finalValue = down ? minVolValue : maxVolValue;
-        masterMixer.SetFloat("MusicVolume", Mathf.Log(finalValue) * 20);
+        masterMixer.SetFloat("MusicVolume", Mathf.Log10(finalValue) * 20);
         musIcon.sprite = musicSprites[down ? 0 : 1];
     }
 }
