@@ -6,7 +6,7 @@ namespace UnityEngine
 {
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
     public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
-    public enum KeyCode { None, Space, Return, Escape, A, D, W, S }
+    public enum KeyCode { None, Space }
 
     public struct Touch
     {

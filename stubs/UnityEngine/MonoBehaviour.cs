@@ -9,19 +9,12 @@ namespace UnityEngine
     public class YieldInstruction { }
     public class WaitForFixedUpdate : YieldInstruction { }
 
-    public class WaitForSeconds : YieldInstruction
-    {
-        internal readonly float seconds;
-        public WaitForSeconds(float seconds) { this.seconds = seconds; }
-    }
-
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour owner;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object waiting;
         internal int yieldFrame, yieldFixed;
-        internal float until;
         internal bool done;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
@@ -63,7 +56,6 @@ namespace UnityEngine
                 waiting = top.Current;
                 yieldFrame = Time.frameCount;
                 yieldFixed = Engine.fixedCount;
-                if (waiting is WaitForSeconds w) until = Time.time + w.seconds;
                 return;
             }
         }
@@ -73,7 +65,6 @@ namespace UnityEngine
             if (waiting is WaitForFixedUpdate) return fixedPhase && yieldFixed < Engine.fixedCount;
             if (fixedPhase) return false;
             if (waiting is Coroutine c) return c.done;
-            if (waiting is WaitForSeconds) return Time.time >= until;
             return yieldFrame < Time.frameCount;
         }
     }
@@ -104,7 +95,5 @@ namespace UnityEngine
             foreach (Coroutine co in coroutines) co.done = true;
             coroutines.Clear();
         }
-
-        public static void print(object message) => Debug.Log(message);
     }
 }
