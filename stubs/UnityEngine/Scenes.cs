@@ -61,7 +61,6 @@ namespace UnityEngine.SceneManagement
     {
         internal static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
         static (string scene, AsyncOperation op)? pending;
-        public static string activeScene { get; private set; }
 
         /// <summary>Destroys every object but the DontDestroyOnLoad ones, then builds the named scene.</summary>
         public static void LoadScene(string sceneName)
@@ -72,7 +71,6 @@ namespace UnityEngine.SceneManagement
                 return;
             }
             foreach (GameObject g in Engine.Live().Where(g => g.transform.parent == null && !g.persistent)) Object.Destroy(g);
-            activeScene = sceneName;
             build();
             Engine.FlushAwake();
         }
