@@ -16,11 +16,7 @@ namespace UnityEngine
 
         internal static IEnumerable<GameObject> Live() => objects.Where(g => !g.destroyed && !g.asset).ToList();
 
-        internal static void Register(Component c)
-        {
-            if (c.gameObject.asset) return;
-            components.Add(c);
-        }
+        internal static void Register(Component c) => components.Add(c);
 
         internal static void Call(MonoBehaviour b, string message)
         {

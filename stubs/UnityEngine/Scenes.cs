@@ -40,7 +40,6 @@ namespace UnityEngine
         internal static void Forget() => values = null;
         static string Get(string key) => Values().TryGetValue(key, out string v) ? v : null;
 
-        public static bool HasKey(string key) => Get(key) != null;
         public static void SetInt(string key, int value) => Values()[key] = value.ToString(CultureInfo.InvariantCulture);
         public static void SetFloat(string key, float value) => Values()[key] = value.ToString("R", CultureInfo.InvariantCulture);
         public static int GetInt(string key, int defaultValue = 0) => int.TryParse(Get(key), NumberStyles.Integer, CultureInfo.InvariantCulture, out int v) ? v : defaultValue;
