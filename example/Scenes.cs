@@ -129,8 +129,9 @@ public static class Scenes
     {
         LobbyManager lm = LobbyManager.s_Singleton != null ? LobbyManager.s_Singleton : LobbyManagerObject();
 
-        Camera cam = Cam("MenuCamera", null, 0, 0, -10);
-        cam.orthographic = true;
+        // The scenery's camera tilts with the phone; the carousel and the bullet have their own upright camera.
+        Camera cam = Add<Camera>("MenuCamera", null, 0, 0, -10);
+        Cam("ForegroundCamera", null, 0, 0, -10).orthographic = true;
         var tilt = cam.gameObject.AddComponent<RotateArround>();
         tilt.center = Obj("MenuCameraCenter", null, 0, 0, -10).transform;
         tilt.camHolder = cam.transform;
@@ -152,6 +153,7 @@ public static class Scenes
         bullet.gravityScale = 0;
         bullet.gameObject.AddComponent<CircleCollider2D>().radius = 0.5f;
         bullet.gameObject.AddComponent<BulletDrag>();
+        Add<BoxCollider2D>("MenuGround", null, 0, 0.5f).size = new Vector2(6, 1);
 
         var guns = Add<GunSelectionUI>("GunCarousel");
         guns.top = Obj("CarouselTop", guns, 0, 0).transform;

@@ -12,6 +12,9 @@ public class MenuSceneTests
     public void DraggingTheGunCarouselScrollsSizesAndCentresTheNearest()
     {
         Run.New("Lobby");
+        // The phone is untouched: the menu camera has turned to its default tilt.
+        Run.Do("wait 3");
+        Assert.Equal(30f, MenuReference.instance.mainCam.eulerAngles.x, 0);
         var carousel = Run.Get<GunSelectionUI>("GunCarousel");
         Transform[] guns = carousel.weapons;
         float y = Screen(guns[0]).y;
@@ -115,5 +118,17 @@ public class MenuSceneTests
         Assert.Equal(2.42f, bullet.position.x, 1);
         Run.Do($"touch {p.x + 80} {p.y} ended");
         Assert.Equal(2f, bullet.gravityScale);
+
+        // Released, it bounces on the ground and comes to rest on screen, where a finger grabs it again.
+        Run.Do("wait 0.3");
+        Assert.True(bullet.velocity.y > 0);
+        Run.Do("wait 3");
+        Transform ground = StandIn.Find("MenuGround").transform;
+        Assert.Equal(ground.position.y + 1f, bullet.position.y, 3);
+        Assert.Equal(0f, bullet.velocity.y);
+        p = Screen(bullet.transform);
+        Assert.InRange(p.y, 0, UnityEngine.Screen.height);
+        Run.Do($"touch {p.x} {p.y} began", $"touch {p.x} {p.y + 40} moved", $"touch {p.x} {p.y + 80} moved", "wait 0.02");
+        Assert.True(bullet.position.y > ground.position.y + 1.2f);
     }
 }
