@@ -3,7 +3,6 @@
 using System;
 using System.IO;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 public static class Program
 {
@@ -13,7 +12,7 @@ public static class Program
             ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "DuelGame", "PlayerPrefs.txt");
         Scenes.miniGames = args;
         Scenes.Register();
-        SceneManager.LoadScene("Title");
+        StandIn.LoadFirstScene("Title");
 
         string line;
         while ((line = Console.ReadLine()) != null)

@@ -177,7 +177,8 @@ public static class Scenes
         chars.nbrSkins = 3;
         chars.mats = Enumerable.Range(0, 12).Select(i => Mat("Suit" + i / 3 + "Skin" + i % 3, new Color(i / 3 / 3f, i % 3 / 2f, 0.5f, 1))).ToArray();
         chars.suitButtonColors = Enumerable.Range(0, 4).Select(i => new CharColors { colors = new[] { Color.white, Color.gray, Color.black } }).ToArray();
-        chars.gunIndexAtCharIndex = Enumerable.Range(0, 32).Select(i => i % 5).ToArray();
+        chars.gunPrefabs = new[] { StandIn.Prefab(Gun("Revolver", false)), StandIn.Prefab(Gun("Rifle", true)) };
+        chars.gunIndexAtCharIndex = Enumerable.Range(0, 32).Select(i => i % 2).ToArray();
         chars.charPrefab = StandIn.Prefab(Characters("CharacterPrefab", null));
         lm.lobbyHook = root.AddComponent<NetworkLobbyHook>();
         lm.charSelection = root.AddComponent<CharSelection>();
@@ -288,10 +289,8 @@ public static class Scenes
     static void Duel()
     {
         var dm = Add<DuelManager>("DuelManager");
-        var shoot = dm.gameObject.AddComponent<ShootMG>();
+        dm.shootMG = dm.gameObject.AddComponent<ShootMG>();
         var bars = dm.gameObject.AddComponent<ProgressBarManager>();
-        shoot.gun = Gun(dm);
-        dm.shootMG = shoot;
 
         GameObject canvas = Obj("CanvasDuel");
         dm.canvasDuel = canvas;
@@ -306,13 +305,24 @@ public static class Scenes
         dm.miniGames = all.Where(m => miniGames.Length == 0 || miniGames.Contains(m.name, StringComparer.OrdinalIgnoreCase)).ToArray();
     }
 
-    static Gun Gun(UnityEngine.Object parent)
+    /// <summary>A gun prefab: a revolver whose chamber turns open, or a rifle whose chamber slides to its opened position.</summary>
+    static Gun Gun(string name, bool rifle)
     {
-        var gun = Add<Gun>("Gun", parent);
+        var gun = Add<Gun>(name);
         var model = Model("GunModel", gun, Color.gray);
-        var wiggle = model.gameObject.AddComponent<Wiggle>();
-        gun.chamber = Add<Chamber>("Chamber", model);
-        gun.chamber.openedAngle = 60;
+        model.gameObject.AddComponent<Wiggle>();
+        if (rifle)
+        {
+            var chamber = Add<ChamberRifle>("Chamber", model);
+            chamber.openedPosition = Obj("OpenedPosition", model, 0, 0.1f, -0.3f).transform;
+            chamber.openedPosition.localRotation = Quaternion.Euler(0, 0, 60);
+            gun.chamber = chamber;
+        }
+        else
+        {
+            gun.chamber = Add<Chamber>("Chamber", model);
+            gun.chamber.openedAngle = 60;
+        }
         gun.chamber.defaultTime = 0.3f;
         gun.bullet = Model("Bullet", gun, Color.yellow).gameObject;
         gun.startBulletPos = Obj("BulletStart", gun, 0, 0, -0.6f).transform;

@@ -34,6 +34,8 @@ public class DuelManager : MonoBehaviour
 
     void Start()
     {
+        // The local player shoots with its character's gun.
+        shootMG.gun = Instantiate(CharInfo.instance.gunPrefabs[CharInfo.instance.GetGunIndex(player.charIndex)], transform.position, Quaternion.identity);
         ProgressBarManager.instance.SetupPGs();
         NewRound();
     }

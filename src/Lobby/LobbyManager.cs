@@ -33,15 +33,23 @@ namespace Prototype.NetworkLobby
         {
             trainingLevel = level;
             mainMenu.SetActive(false);
+            SceneManager.sceneLoaded += OnTrainingSceneLoaded;
             SceneManager.LoadScene(playScene);
+        }
 
+        /// <summary>
+        /// The duel scene has loaded and woken: the players are spawned before DuelManager's Start.
+        /// </summary>
+        void OnTrainingSceneLoaded(Scene scene, LoadSceneMode mode)
+        {
+            SceneManager.sceneLoaded -= OnTrainingSceneLoaded;
             DuelManager duel = DuelManager.instance;
             duel.aiPlay = true;
             duel.player = SpawnPlayer(gamePlayerPrefab, lobbyPlayer);
             NetworkServer.AddPlayerForConnection(duel.player.gameObject);
 
             duel.aiPlayer = SpawnPlayer(aiPlayerPrefab, aiLobbyPlayer).GetComponent<AIController>();
-            duel.aiPlayer.difficulty = level;
+            duel.aiPlayer.difficulty = trainingLevel;
         }
 
         Player SpawnPlayer(GameObject prefab, LobbyPlayer lp)

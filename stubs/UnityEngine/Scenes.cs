@@ -56,13 +56,33 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
+    public struct Scene
+    {
+        public string name { get; internal set; }
+    }
+
+    public enum LoadSceneMode { Single, Additive }
+
     public static class SceneManager
     {
         internal static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
         static (string scene, AsyncOperation op)? pending;
 
+        /// <summary>Called once a scene has loaded and woken, before its scripts' Start.</summary>
+        public static event Events.UnityAction<Scene, LoadSceneMode> sceneLoaded;
+
+        /// <summary>As in Unity, the scene loads at the end of the frame.</summary>
+        public static void LoadScene(string sceneName) => LoadSceneAsync(sceneName);
+
+        public static AsyncOperation LoadSceneAsync(string sceneName)
+        {
+            var op = new AsyncOperation();
+            pending = (sceneName, op);
+            return op;
+        }
+
         /// <summary>Destroys every object but the DontDestroyOnLoad ones, then builds the named scene.</summary>
-        public static void LoadScene(string sceneName)
+        internal static void Load(string sceneName)
         {
             if (!builders.TryGetValue(sceneName, out Action build))
             {
@@ -72,14 +92,13 @@ namespace UnityEngine.SceneManagement
             foreach (GameObject g in Engine.Live().Where(g => g.transform.parent == null && !g.persistent)) Object.Destroy(g);
             build();
             Engine.FlushAwake();
+            sceneLoaded?.Invoke(new Scene { name = sceneName }, LoadSceneMode.Single);
         }
 
-        /// <summary>The scene loads at the end of the frame.</summary>
-        public static AsyncOperation LoadSceneAsync(string sceneName)
+        internal static void Forget()
         {
-            var op = new AsyncOperation();
-            pending = (sceneName, op);
-            return op;
+            pending = null;
+            sceneLoaded = null;
         }
 
         internal static void FinishPending()
@@ -87,7 +106,7 @@ namespace UnityEngine.SceneManagement
             if (pending == null) return;
             var (scene, op) = pending.Value;
             pending = null;
-            LoadScene(scene);
+            Load(scene);
             op.progress = 1;
             op.isDone = true;
         }

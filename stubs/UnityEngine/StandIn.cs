@@ -26,6 +26,9 @@ namespace UnityEngine
             return root;
         }
 
+        /// <summary>The first scene, loaded at start-up before the first frame.</summary>
+        public static void LoadFirstScene(string name) => SceneManager.Load(name);
+
         public static void Step() => Engine.Frame(frameTime);
 
         public static void Wait(float seconds)
@@ -43,6 +46,7 @@ namespace UnityEngine
             Engine.objects.Clear();
             Engine.components.Clear();
             PlayerPrefs.Forget();
+            SceneManager.Forget();
             Time.time = 0;
             Input.touchList.Clear();
             Input.keys.Clear();

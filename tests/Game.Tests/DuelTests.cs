@@ -10,10 +10,11 @@ public class DuelTests
     static Gun Gun => Duel.shootMG.gun;
 
     /// <summary>Lobby, then a training game at this level with only this minigame, its cinematic skipped.</summary>
-    public static void Train(int level, string miniGame)
+    public static void Train(int level, string miniGame, int character = 3)
     {
         Run.FreshPrefs();
         Run.New("Lobby", miniGame);
+        LobbyManager.s_Singleton.lobbyPlayer.charIndex = character;
         if (GameManager.instance.difficulty < level)
             GameManager.instance.difficultySelectionPanel.SetupButtons(GameManager.instance.difficulty = level);
         Run.Do("click Level" + level, "key Space down", "wait 0.1", "key Space up");
@@ -49,7 +50,10 @@ public class DuelTests
         }
     }
 
-    static bool ChamberOpen => Gun.chamber.transform.localEulerAngles.z > 59;
+    /// <summary>A rifle's chamber at its opened position, a revolver's turned to its opened angle.</summary>
+    static bool ChamberOpen => Gun.chamber is ChamberRifle rifle
+        ? rifle.transform.localPosition == rifle.openedPosition.localPosition
+        : Mathf.Abs(Gun.chamber.transform.localEulerAngles.z - Gun.chamber.openedAngle) < 0.01f;
 
     /// <summary>The shoot: waits for the open chamber, drags the bullet in, waits for the close, taps.</summary>
     public static void Shoot()
@@ -76,6 +80,9 @@ public class DuelTests
         Assert.Equal(("You", 3, 2, 1, Color.blue), (human.playerName, human.charIndex, human.suitIndex, human.skinIndex, human.color));
         Assert.Equal(("AI", 5, 1, 0, Color.red), (ai.playerName, ai.charIndex, ai.suitIndex, ai.skinIndex, ai.color));
         Assert.False(LobbyManager.s_Singleton.mainMenu.activeSelf);
+        // Character 3 shoots with the rifle.
+        Assert.Equal(CharInfo.instance.gunPrefabs[1].name, Gun.name);
+        Assert.IsType<ChamberRifle>(Gun.chamber);
 
         // The minigame's character is the human's, in the material of its suit and skin.
         Transform character = ((LockPick)Duel.currentMG).character.transform;
@@ -84,10 +91,13 @@ public class DuelTests
         Assert.Equal(CharInfo.instance.suitSkinAr[2, 1].color, character.GetChild(3).GetComponent<Renderer>().sharedMaterial.color);
     }
 
-    [Fact]
-    public void LockPickThenShootWinsTheRound()
+    [Theory]
+    [InlineData(3)]
+    [InlineData(4)]
+    public void LockPickThenShootWinsTheRound(int character)
     {
-        Train(0, "LockPick");
+        Train(0, "LockPick", character);
+        Assert.IsType(character % 2 == 1 ? typeof(ChamberRifle) : typeof(Chamber), Gun.chamber);
         Assert.Equal(0f, Duel.player.progressBar.value);
 
         PickLock();
@@ -98,6 +108,8 @@ public class DuelTests
         Assert.Equal(0, Duel.player.roundsWon);
         Shoot();
         Assert.False(Gun.bullet.activeSelf);
+        Assert.Equal(Vector3.zero, Gun.chamber.transform.localPosition);
+        Assert.Equal(0f, Gun.chamber.transform.localEulerAngles.z, 3);
         Assert.True(Gun.fireSmoke.isPlaying);
         Assert.Equal(1, Gun.audioSourceObject.playCount);
         Assert.Equal(1, Duel.player.roundsWon);
@@ -212,5 +224,9 @@ public class DuelTests
         Run.Do("click CloseOffer");
         Assert.Equal(7, GameManager.instance.difficulty);
         Assert.False(GameManager.instance.difficultySelectionPanel.victoryScreen.activeSelf);
+
+        // A second game loads a new duel with its own two players.
+        Run.Do("click Level7");
+        Assert.Equal(2, Duel.players.Count);
     }
 }

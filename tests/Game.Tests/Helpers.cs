@@ -19,7 +19,7 @@ public static class Run
         UnityEngine.Random.InitState(7);
         Scenes.miniGames = miniGames;
         Scenes.Register();
-        UnityEngine.SceneManagement.SceneManager.LoadScene(scene);
+        StandIn.LoadFirstScene(scene);
         StandIn.Step();
     }
 
