@@ -83,7 +83,7 @@ public class AdManager : NetworkBehaviour
         int[] charToUnlock = GetCharacterLeftToUnlock();
 
         // With 5 characters still locked this shows "28 / 32".
-        GameManager.instance.nbrUnlockedChar.text = (33 - charToUnlock.Length).ToString() + " / 32";
+        GameManager.instance.nbrUnlockedChar.text = (33 - Mathf.Max(charToUnlock.Length, 1)).ToString() + " / 32";
 
         if (charToUnlock.Length == 0)
         {

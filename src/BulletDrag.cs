@@ -70,8 +70,9 @@ public class BulletDrag : MonoBehaviour
                     break;
 
 
-                // Runs on any first-touch release, even one that never grabbed the ball, so
-                // gravity and bounce are restored each time.
+                // Runs on any first-touch release or cancel, even one that never grabbed the ball,
+                // so gravity and bounce are restored each time.
+                case TouchPhase.Canceled:
                 case TouchPhase.Ended:
                     moveAllowed = false;
 

@@ -54,8 +54,7 @@ public class ChamberRifle : Chamber
 
     public override void ResetChamber() // Appelée par le script du bouton après avoir stoppé les coroutines en cours
     {
-        // Only rotation is zeroed here. localPosition keeps whatever the stopped coroutine last
-        // wrote.
+        transform.localPosition = Vector3.zero;
         transform.localEulerAngles = Vector3.zero;
     }
 }

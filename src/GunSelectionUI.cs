@@ -148,7 +148,7 @@ public class GunSelectionUI : MonoBehaviour
         }
         if (isTap)
         {
-            Vector3 dest = cam.ScreenToWorldPoint(new Vector3(Input.touches[0].position.x, Input.mousePosition.y, weapons[0].transform.position.z));
+            Vector3 dest = cam.ScreenToWorldPoint(new Vector3(Input.touches[0].position.x, Input.touches[0].position.y, weapons[0].transform.position.z));
             return dest;
         }
         else

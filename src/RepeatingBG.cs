@@ -39,10 +39,10 @@ public class RepeatingBG : MonoBehaviour
 			float actualXvalue = transform.position.x + groundOffset.x;
 			for (int i = 0; i < importantSetPosition.Length; i++)
 			{
-				// Matches only when the shifted x lands exactly on a set's start or end. With
+				// Matches when the shifted x lands on a set's start or end, within float rounding. With
 				// length 10, the base jump is 20. A match on set 0 adds 20 more (40 total), and
 				// any other match adds 10 (30 total).
-				if (actualXvalue == importantSetPosition[i].position.x || actualXvalue == importantSetPosition[i].position.x + groundHorizontalLength)
+				if (Mathf.Approximately(actualXvalue, importantSetPosition[i].position.x) || Mathf.Approximately(actualXvalue, importantSetPosition[i].position.x + groundHorizontalLength))
 				{
 					if (i == 0)
 					{
