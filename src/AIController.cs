@@ -150,7 +150,7 @@ public class AIController : MonoBehaviour
             nbrBPressed++;
 
             // Progress is reported as a 0–1 fraction after each step.
-            player.CallCmdSetProgress((float)nbrBPressed / (float)nbrButtons);
+            player.CallCmdSetProgress((float)nbrBPressed / nbrButtons);
         }
 
         StartShoot(0);
@@ -179,7 +179,7 @@ public class AIController : MonoBehaviour
 
 
             nbrLocksUnlocked++;
-            player.CallCmdSetProgress((float)nbrLocksUnlocked / (float)nbrLocks);
+            player.CallCmdSetProgress((float)nbrLocksUnlocked / nbrLocks);
         }
 
         StartShoot(delayPrison);
@@ -207,7 +207,7 @@ public class AIController : MonoBehaviour
 
 
             nbrShakes++;
-            player.CallCmdSetProgress((float)nbrShakes / (float)shakeNeeded);
+            player.CallCmdSetProgress((float)nbrShakes / shakeNeeded);
         }
 
         StartShoot(delayShake);

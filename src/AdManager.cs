@@ -139,8 +139,7 @@ public class AdManager : NetworkBehaviour
     /// </summary>
     public override bool OnSerialize(NetworkWriter writer, bool forceAll)
     {
-        bool serializedSomething = false;
-        return serializedSomething;
+        return false;
     }
 
     public override void OnDeserialize(NetworkReader reader, bool initialState)

@@ -53,10 +53,9 @@ public partial class DifficultySelection : MonoBehaviour
             buttons[i].locked.gameObject.SetActive(!unlocked);
 
             buttons[i].panel.color = killed ? beatPanel : unbeatPanel;
-            var portrait = buttons[i].portrait;
             var t = killed ? beatPortrait : Color.white;
             buttons[i].text.color = t;
-            portrait.color = t;
+            buttons[i].portrait.color = t;
 
             buttons[i].dead.SetActive(killed);
         }
@@ -106,8 +105,7 @@ public partial class DifficultySelection : MonoBehaviour
                 buttons[newDif].UnlockAnim();
 
                 buttons[newDif - 1].panel.color = beatPanel;
-                var portrait = buttons[newDif - 1].portrait;
-                portrait.color = beatPortrait;
+                buttons[newDif - 1].portrait.color = beatPortrait;
                 buttons[newDif - 1].text.color = beatPortrait;
 
                 buttons[newDif - 1].dead.SetActive(true);

@@ -148,13 +148,11 @@ public class GunSelectionUI : MonoBehaviour
         }
         if (isTap)
         {
-            Vector3 dest = cam.ScreenToWorldPoint(new Vector3(Input.touches[0].position.x, Input.touches[0].position.y, weapons[0].transform.position.z));
-            return dest;
+            return cam.ScreenToWorldPoint(new Vector3(Input.touches[0].position.x, Input.touches[0].position.y, weapons[0].transform.position.z));
         }
         else
         {
-            Vector3 dest = cam.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, weapons[0].transform.position.z));
-            return dest;
+            return cam.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, weapons[0].transform.position.z));
         }
     }
 
@@ -167,8 +165,7 @@ public class GunSelectionUI : MonoBehaviour
 
     public void CenterGuns()
     {
-        int guntm = GetSelectedGun();
-        StartCoroutine(CenterGunAnim(guntm, 1));
+        StartCoroutine(CenterGunAnim(GetSelectedGun(), 1));
     }
 
     public void CenterGuns(int index, float timeMult)

@@ -15,7 +15,7 @@ public class LO_RadialSlider : MonoBehaviour
     /// </summary>
     private void Update()
     {
-        currentValue = baseSlider.value/1;
+        currentValue = baseSlider.value;
         sliderImage.fillAmount = currentValue;
     }
 }

@@ -3,7 +3,7 @@ using UnityEngine;
 public class LO_SelectStyle : MonoBehaviour
 {
     /// <summary>
-    /// Stored statically, so it applies to every later LoLoadingScreen.LoadScene call until it is
+    /// Stored statically, so it applies to every later LO_LoadingScreen.LoadScene call until it is
     /// changed again.
     /// </summary>
     public void SetStyle(string prefabToLoad)

@@ -369,13 +369,11 @@ public class LockPick : MiniGame
         {
             // The depth is the camera-to-middle-pin distance from Start, so points land on the pin
             // plane.
-            Vector3 xy = cam.ScreenToWorldPoint(new Vector3(Input.touches[0].position.x, Input.touches[0].position.y, distanceCamPin));
-            return xy;
+            return cam.ScreenToWorldPoint(new Vector3(Input.touches[0].position.x, Input.touches[0].position.y, distanceCamPin));
         }
         else
         {
-            Vector3 xy = cam.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, distanceCamPin));
-            return xy;
+            return cam.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, distanceCamPin));
         }
     }
     bool GetCurrentPin(Vector2 xy)

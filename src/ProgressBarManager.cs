@@ -28,7 +28,7 @@ public class ProgressBarManager : MonoBehaviour
             }
             else
             {
-                p.progressBar = (Slider)Instantiate(progressBarPrefab, progressBarPrefab.transform.position, progressBarPrefab.transform.rotation);
+                p.progressBar = Instantiate(progressBarPrefab, progressBarPrefab.transform.position, progressBarPrefab.transform.rotation);
                 p.progressBar.transform.SetParent(DuelManager.instance.canvasDuel.transform, false);
                 // Other players' bars take the player's colour with sliderAlpha as opacity. The
                 // local bar keeps the colour's own alpha.

@@ -65,8 +65,7 @@ public class ShakeMG : MiniGame {
         camHolder.SetParent(animBottle.transform);
         float time = 0;
         float maxTime = 0.5f;
-        // Must stay equal to 1 / maxTime (0.5 s).
-        float maxTimeInv = 2;
+        float maxTimeInv = 1 / maxTime;
 
         Vector3 startPos = camHolder.localPosition;
         Quaternion startRot = camHolder.localRotation;

@@ -85,8 +85,7 @@ public class Wiggle : MonoBehaviour
         Vector3 returnVector = new Vector3();
         for (int i = 0; i < 3; i++)
         {
-            float value = Random.Range(-amp, amp);
-            returnVector[i] = value;
+            returnVector[i] = Random.Range(-amp, amp);
         }
         return returnVector;
     }
