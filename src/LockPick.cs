@@ -89,9 +89,9 @@ public class LockPick : MiniGame
         Wiggle wiggle = gun.GetComponentInChildren<Wiggle>();
         wiggle.enabled = false;
         wiggle.MovedGunPos();
-        Transform find = gun.transform.GetChild(0);
-        find.localPosition = Vector3.zero;
-        find.localRotation = Quaternion.identity;
+        Transform gunModel = gun.transform.GetChild(0);
+        gunModel.localPosition = Vector3.zero;
+        gunModel.localRotation = Quaternion.identity;
 
         //Start cinematic, wait for it
         StartCoroutine(WaitForCinEnd());
